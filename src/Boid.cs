@@ -15,8 +15,7 @@ public class Boid : MonoBehaviour
 		{
 			if (controller)
 			{
-				Vector3 relativePos = steer() * Time.deltaTime;
-				rigidbody.velocity = steer() * Time.deltaTime;
+				rigidbody.velocity += steer() * Time.deltaTime;
 				
 				// enforce minimum and maximum speeds for the boids
 				float speed = rigidbody.velocity.magnitude;

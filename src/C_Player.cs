@@ -136,18 +136,17 @@ public class C_Player : MonoBehaviour {
  
  public void AddScore(int adder)
  {
-  C_ScorePanel2.m_Instance.SetScore(m_Score);
-  // At most 10 points per call; the displayed score is set before the add, so it trails by one
-  // call.
+  // At most 10 points per call.
   if(adder>10)
   {
    adder=10;
   }
   m_Score+=adder;
+  C_ScorePanel2.m_Instance.SetScore(m_Score);
 
   m_NoteGain += adder;
-  // With level 2: a gain over 18 takes off 20 and adds a note, so the gain can drop below zero.
-  if(m_NoteGain>9*(int)m_NoteGainLevel)
+  // With level 2: a gain of 20 takes off 20 and adds a note.
+  if(m_NoteGain>=10*(int)m_NoteGainLevel)
   {
    m_NoteGain-= 10*(int)m_NoteGainLevel;
    AddNoteAtom();
@@ -165,7 +164,7 @@ public class C_Player : MonoBehaviour {
   
   // CHECK IF TARGET REACHED
   if(!m_TargetReached &&
-     C_ComplexityText.m_Instance.m_Complexity>=C_LevelManager.m_Instance.ReturnLevel().m_TargetScore)
+     C_ComplexityText.m_Instance.m_Complexity>=C_Persist.m_Instance.ReturnLevel().m_TargetScore)
   {
    C_TextEmoteManager.m_Instance.AddEmote(new Vector3(8, 5, -0.2f),"TARGET ACHIEVED!", 2);
    m_TargetReached=true;
@@ -193,6 +192,7 @@ private void AddNoteAtom()
     found=true;
    }
   }
+  C_AudioManager.m_Instance.m_Sequence[yy,xx]=true;
   Vector3 gobxy;
   gobxy = new Vector3(xx, yy, 1);
 
