@@ -83,8 +83,10 @@ public static class Program
 			return string.Join(" ", Enumerable.Range(0, grid.GetLength(0)).Select(row => string.Concat(Enumerable.Range(0, grid.GetLength(1)).Select(step => grid[row, step] ? 'x' : '.'))));
 		if (value is Material material)
 			return material.color.ToString();
+		if (value is GameObject gob && gob)
+			return gob.name + " at " + gob.transform.position;
 		if (value is UnityEngine.Object o)
-			return o ? o.name : "null";
+			return o ? o.name ?? o.GetType().Name : "null";
 		if (value is UserData || value is UserData.SaveData)
 			return "{ " + string.Join(", ", value.GetType().GetFields().Select(f => f.Name + " = " + Format(f.GetValue(value)))) + " }";
 		if (value is IEnumerable list && !(value is string))
