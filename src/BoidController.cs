@@ -164,7 +164,7 @@ public class BoidFlocking : MonoBehaviour
 		
 		Vector3 targPos = centerPlusVelocity + follow  * 2.0f;
 		
-		transform.LookAt( targPos );
+		transform.LookAt( transform.position + targPos );
 		
 		return retVal;
 	}

@@ -183,7 +183,7 @@ public class C_AtomManager : MonoBehaviour {
 	void CheckToRemove()
 	{
 		// Check No requests to clear
-		for(int i=0; i < m_AtomList.Count; i++)
+		for(int i=m_AtomList.Count-1; i >= 0; i--)
 		{
 			C_Atom _atom = m_AtomList[i].GetComponent<C_Atom>() ;
 			

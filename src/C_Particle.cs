@@ -227,7 +227,7 @@ public class C_Particle : MonoBehaviour
      // frame.
      m_Life = -0;
      // AddScore caps a single call at 10, so this 20 is counted as 10.
-     C_Player.m_Instance.AddScore(1);
+     C_Player.m_Instance.AddScore(20);
      C_ParticleManager.m_Instance.AddFx(pGob.transform.position, 3);
 
     }

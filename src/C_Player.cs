@@ -85,8 +85,8 @@ public class C_Player : MonoBehaviour {
   // Read every frame so a change to the option applies at once.
   m_OneButton = C_Persist.m_Instance.m_SaveData._SaveData.mouseoption;
   
-  // Input is ignored while m_Banging is above -1; Start sets it to -99.
-  if(m_Banging> -1)
+  // Input is ignored while m_Banging is above -1 (Start sets it to -99) and while the pause menu shows.
+  if(m_Banging> -1 || C_PauseMenu.m_Instance.m_Showing)
   {
 
   }else{

@@ -213,8 +213,9 @@ public class GameTests
 		Assert.True(white);
 		Run("run 200");
 		Assert.Equal(0, chain.m_CurrChainLength);
-		Assert.Equal(1 + 2 + 3, C_Player.m_Instance.m_Score);
-		Assert.Equal("6", Text("/ScoreText"));
+		// Each score particle adds 20, capped at 10
+		Assert.Equal(10 * (1 + 2 + 3), C_Player.m_Instance.m_Score);
+		Assert.Equal("60", Text("/ScoreText"));
 		Assert.True(C_CrossHair.m_Instance.m_IsValid);
 	}
 
@@ -270,11 +271,14 @@ public class GameTests
 	{
 		Play(0);
 		C_AudioManager audio = C_AudioManager.m_Instance;
+		C_Atom atom = AddAtom(0, 3, 6);
 		Run("key escape", "run 1");
 		int step = audio.m_Step;
-		Run("run 300");
+		PointAt(atom);
+		Run("hold Fire1", "run 300", "release Fire1");
 		Assert.Equal(step, audio.m_Step);
 		Assert.Equal(0, audio.m_ASMetronome.volume);
+		Assert.False(atom.m_InChain);
 
 		Run("click /PausePanel/Resume", "run 30");
 		Assert.Null(GameObject.Find("/PausePanel"));
@@ -315,6 +319,14 @@ public class GameTests
 		Assert.Equal(controller.flockSize, boids.Count);
 		Assert.All(boids, b => Assert.InRange(b.rigidbody.velocity.magnitude, controller.minVelocity - 0.01f, controller.maxVelocity + 0.01f));
 		Assert.Equal(95.49f, controller.target.localPosition.magnitude, 1);
+
+		// A boid faces the way it steers, up to the jitter of length 1
+		BoidFlocking steered = boids[0];
+		Vector3 steering = (Vector3)typeof(BoidFlocking).GetMethod("steer", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(steered, null);
+		GameObject probe = new GameObject("probe");
+		probe.transform.position = steered.transform.position;
+		probe.transform.LookAt(steered.transform.position + steering);
+		Assert.True((probe.transform.eulerAngles - steered.transform.eulerAngles).magnitude < 1);
 
 		// A note on a row grows the boid of that number to 0.5
 		BoidFlocking boid = boids.First(b => b.m_ID < 9 && b.m_MinSize < 0.4f);
