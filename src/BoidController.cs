@@ -42,14 +42,14 @@ public class BoidController : MonoBehaviour
 			boid.transform.parent = transform;
 			
 			//Send it an ID
-			boid.GetComponent<BoidFlocking>().m_ID = i;
+			boid.m_ID = i;
 			
 			//Size dependent on number of boids - big if sparse small if many
 			if(flockSize == 10)
-				boid.GetComponent<BoidFlocking>().m_MinSize = 0;
+				boid.m_MinSize = 0;
 			else
 			{
-				boid.GetComponent<BoidFlocking>().m_MinSize = Random.Range(0.1f, 0.6f);
+				boid.m_MinSize = Random.Range(0.1f, 0.6f);
 			}
 			
 			// Random.value in [0,1] times the bounds size, minus the extents, gives an offset in
@@ -88,7 +88,7 @@ public class BoidController : MonoBehaviour
     {
         // which is a boid ID, 0 to flockSize-1. The boid's Update shrinks it back from this size
         // toward m_MinSize.
-        boids[which].GetComponent<BoidFlocking>().m_Sizer = 0.5f ;//how big should they get one the beat
+        boids[which].m_Sizer = 0.5f ;//how big should they get one the beat
     }
 
 }
@@ -132,9 +132,6 @@ public class BoidFlocking : MonoBehaviour
 				
 				if(m_OldPos != transform.position)
 				{
-					Vector3 aim = transform.position + rigidbody.velocity;
-					aim = aim.normalized;
-					
 					m_OldPos = transform.position;
 					
 				}

@@ -225,7 +225,7 @@ public class C_Particle : MonoBehaviour
     {
      // Zeroing the life lets the closing check, which subtracts this frame's time, destroy it this
      // frame.
-     m_Life = -0;
+     m_Life = 0;
      // AddScore caps a single call at 10, so this 20 is counted as 10.
      C_Player.m_Instance.AddScore(20);
      C_ParticleManager.m_Instance.AddFx(pGob.transform.position, 3);
@@ -248,7 +248,7 @@ public class C_Particle : MonoBehaviour
     if(vDiff.magnitude<0.2f)
     {
 
-     m_Life = -0;
+     m_Life = 0;
      C_Player.m_Instance.AddScore(20);
      C_ParticleManager.m_Instance.AddFx(pGob.transform.position, 3);
      

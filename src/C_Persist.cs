@@ -326,7 +326,6 @@ public class C_Persist : MonoBehaviour {
 
   for(int ii=0; ii<play_count; ++ii)
   {
-   int target_score = m_LevelDescs[ii].GetComponent<C_LevelDesc>().m_TargetScore;
    name_string = "/PanelManager/Play/Button-Play"+ii+"/locked";
    pGob= GameObject.Find(name_string);
    if( pGob!= null)

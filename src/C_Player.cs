@@ -210,9 +210,7 @@ private void AddNoteAtom()
   C_ParticleManager.m_Instance.AddFx(pGob.transform.position, 6);
 
 
-  Vector3 xxyy;
-  xxyy = new Vector3(xx, yy, 1);
-  C_AtomManager.m_Instance.AddAtom(8, xxyy, Vector3.zero);
+  C_AtomManager.m_Instance.AddAtom(8, gobxy, Vector3.zero);
  }
 
  private void TryAddToChain(GameObject gob)
