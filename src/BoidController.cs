@@ -169,16 +169,16 @@ public class BoidFlocking : MonoBehaviour
 	void Update() {
 		
 		//Change size on beats
-		float m_TargetSize = m_MinSize;
+		float targetSize = m_MinSize;
 		
 		// Size decays by 0.3 per second down to m_MinSize. A beat to 0.5 with a minimum of 0.2
 		// settles in about one second. A minimum above the current size snaps straight to it.
-		if(m_Sizer > m_TargetSize)
+		if(m_Sizer > targetSize)
 		{
 			m_Sizer -= 0.3f*Time.deltaTime;
 		}
-		else if(m_Sizer < m_TargetSize)
-			m_Sizer = m_TargetSize;
+		else if(m_Sizer < targetSize)
+			m_Sizer = targetSize;
 		
 		
 		transform.localScale = new Vector3(m_Sizer,m_Sizer,m_Sizer);

@@ -72,8 +72,8 @@ public class C_Atom : MonoBehaviour {
 		m_HaloTexture = m_Halo.GetComponent<C_SpriteTexture>() ;
 		m_HaloTexture.m_TargetScale = 1;
 		
-		GameObject m_Target = transform.Find("P_Target").gameObject ;
-		m_TargetTexture = m_Target.GetComponent<C_SpriteTexture>() ;
+		GameObject target = transform.Find("P_Target").gameObject ;
+		m_TargetTexture = target.GetComponent<C_SpriteTexture>() ;
 		m_TargetTexture.m_TargetScale = 1;
 		
 		// Set texture and mesh specific for type
