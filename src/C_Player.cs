@@ -174,7 +174,7 @@ public class C_Player : MonoBehaviour {
 private void AddNoteAtom()
  {
   // CANNOT ADD A NOTE IF BAR IS FULL
-  if(C_AudioManager.m_Instance.m_Bar>=40)
+  if(C_AudioManager.m_Instance.m_Bar>=C_Persist.m_Instance.m_NumBars)
   {
    return;
   }
